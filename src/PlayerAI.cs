@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class PlayerAI : MonoBehaviour
+{
+    public float rotationSpeed = 15.0f;
+    public float moveSpeed = 15.0f;
+    public float attakDistance = 10;
+
+	public bool isMove;
+
+	public GameObject football;
+	
+	private bool movePlayer;
+
+    void Update()
+    {
+        var target = GetTarget();
+        if (target != null)
+        {
+            var dis = Vector3.Distance(target.transform.position, this.transform.position);
+            MoveForTarget();
+            if (dis < attakDistance && isMove)
+            {
+	            // Latched: nothing here clears movePlayer, so the chase continues after the ball
+	            // leaves range or isMove turns false.
+	            movePlayer = true;
+            }
+
+            if (movePlayer)
+            {
+	            Debug.Log("DIS{" + dis + "}  attakDistance{" + attakDistance + "}");
+	            transform.position = Vector3.MoveTowards(transform.position, target.transform.position, moveSpeed * Time.deltaTime);
+            }
+        }
+    }
+
+    void MoveForTarget()
+    {
+        // Relies on Update's null check before this call.
+        var target = GetTarget();
+        // At 60 fps, t is 15 * 0.0167 ≈ 0.25, turning a quarter of the remaining angle each frame.
+        transform.rotation = Quaternion.Slerp(transform.rotation,
+            Quaternion.LookRotation(target.transform.position - transform.position), rotationSpeed * Time.deltaTime);
+    }
+
+    public GameObject GetTarget()
+    {
+        var game_object = GameObject.Find("main_football");
+        if (game_object == null)
+        {
+	        return null;
+        }
+        else
+        {
+	        football = game_object.gameObject;
+	        return football;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RaycasterFilerGuide : MonoBehaviour
+{
+    [SerializeField] GameObject targetObj;
+
+
+    public void SetTargetObj(GameObject target)
+    {
+        if (target == null)
+            return;
+        targetObj = target;
+    }
+
+
+    public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+    {
+        Vector2 vector2;
+        if (Screen.width != 1920 || Screen.height != 1080)
+        {
+            vector2 = new Vector2(1920 * sp.x / Screen.width, 1080 * sp.y / Screen.height);
+        }
+        else
+        {
+            vector2 = sp;
+        }
+
+        Ray ray = eventCamera.ScreenPointToRay(vector2);
+
+        int layerMask = 1 << (LayerMask.NameToLayer("Villa")) | 1 << (LayerMask.NameToLayer("Road"));
+        RaycastHit hitInfo = default(RaycastHit);
+
+        if (Physics.Raycast(ray, out hitInfo, 1000f, layerMask))
+        {
+            return false;
+        }
+        else
+        {
+            return true;
+        }
+    }
+}
