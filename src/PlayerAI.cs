@@ -19,12 +19,7 @@ public class PlayerAI : MonoBehaviour
         {
             var dis = Vector3.Distance(target.transform.position, this.transform.position);
             MoveForTarget();
-            if (dis < attakDistance && isMove)
-            {
-	            // Latched: nothing here clears movePlayer, so the chase continues after the ball
-	            // leaves range or isMove turns false.
-	            movePlayer = true;
-            }
+            movePlayer = dis < attakDistance && isMove;
 
             if (movePlayer)
             {

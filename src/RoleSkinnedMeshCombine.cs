@@ -40,6 +40,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
             Animator animator = GetComponent<Animator>();
             if (animator == null)
                 animator = gameObject.AddComponent<Animator>();
+            HeadAnimator = animator;
             foreach (var target in allTransforms)
             {
                 var anim = target.GetComponent<Animation>();
