@@ -1,7 +1,7 @@
 namespace Geometry
 {
     /// <summary>
-    /// 地图场景: whether it is shown and its level, both set by the game.
+    /// The map scene: whether it is shown and its level, both set by the game.
     /// </summary>
     public class GMap
     {

@@ -26,7 +26,7 @@ public partial class PurchaseManager
     }
 
     /// <summary>
-    /// 商品目录, read from Product.json once
+    /// The product list, read from Product.json once
     /// </summary>
     private List<ProductInfo> LoadProductList()
     {
