@@ -8,7 +8,7 @@ namespace LuaInterface
 {
     public static class LuaDLL
     {
-        // The error that a wrap reported in its catch block, raised once the wrap has returned.
+        // The error that a wrap reported in its catch block, handed to Lua once the wrap has returned.
         private static string pendingError;
 
         internal static string TakeError()
