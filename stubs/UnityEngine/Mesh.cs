@@ -76,7 +76,7 @@ namespace UnityEngine
                 allUv.AddRange(instance.mesh.m_Uv);
                 allWeights.AddRange(instance.mesh.m_BoneWeights);
             }
-            if (mergeSubMeshes || subMeshes.Count == 0)
+            if (mergeSubMeshes)
                 triangles = subMeshes.SelectMany(t => t).ToArray();
             vertices = allVertices.ToArray();
             m_Uv = allUv.ToArray();
