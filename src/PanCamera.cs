@@ -83,7 +83,7 @@ public class PanCamera : MonoBehaviour
                 float num9 = (vector4 - vector5).magnitude;
                 float num10 = num9 - num8;
                 Vector3 vector6 = this.ray.direction.normalized * vector.z / Mathf.Cos(vector.x * 0.017453292f) * 2f *
-                    Mathf.Pow((Screen.resolutions[0].width / Screen.width), 0.6f);
+                    Mathf.Pow(((float)Screen.resolutions[0].width / Screen.width), 0.6f);
                 if ((vector6.z > 0f && vector6.z < this.criticalPoint) ||
                     (vector6.x > 0f && vector.x < this.criticalPoint))
                 {

@@ -50,7 +50,7 @@ public partial class PetTexturePacker
 
 
     public static bool PackTextures(
-        Texture2D t2d,
+        ref Texture2D t2d,
         Texture2D[] textures,
         Vector2[] sizeCollection,
         int width,
@@ -102,8 +102,8 @@ public partial class PetTexturePacker
 
                 Debug.LogFormat("{0}\n {1}\n {2}", leftBottomX, leftBottomY, rightTopX, rightTopY);
                 var index = 0;
-                for (int j = leftBottomX; j <= rightTopX; j++)
-                for (int k = leftBottomY; k <= rightTopY; k++)
+                for (int k = leftBottomY; k < rightTopY; k++)
+                for (int j = leftBottomX; j < rightTopX; j++)
 
                 {
                     if (index > spriterect.tex.GetPixels().Length - 1)
@@ -143,12 +143,12 @@ public partial class PetTexturePacker
         }
 
 
-        for (int i = 0; i < s2d.height; i++)
+        for (int i = 0; i < Mathf.Min(s2d.height, sourceTexture.height); i++)
         {
-            for (int j = 0; j < s2d.width; j++)
+            for (int j = 0; j < Mathf.Min(s2d.width, sourceTexture.width); j++)
             {
-                newColors[i * s2d.width + j] = sourceColors[(i + dropHalfHeight) * sourceTexture.width + j];
-                s2d.SetPixel(j, i, sourceColors[(i + dropHalfHeight) * sourceTexture.width + j]);
+                newColors[(i + dropHalfHeight) * s2d.width + j] = sourceColors[i * sourceTexture.width + j];
+                s2d.SetPixel(j, i + dropHalfHeight, sourceColors[i * sourceTexture.width + j]);
             }
         }
 
@@ -168,8 +168,12 @@ public partial class PetTexturePacker
             needRotated = true;
         }
 
+        if (needRotated)
+            textures = System.Array.ConvertAll(textures, size => new Vector2(size.y, size.x));
         var packer = LightMapPacker.PackLightMaps(textures, t2dWidth, t2dHeight);
         var rects = packer.rects;
+        if (needRotated)
+            rects = System.Array.ConvertAll(rects, r => new Rect(r.y, r.x, r.height, r.width));
         return rects;
     }
 }

@@ -47,9 +47,10 @@ public class PetTexturePackerWrap
             UnityEngine.Vector2[] arg2 = ToLua.CheckStructArray<UnityEngine.Vector2>(L, 3);
             int arg3 = (int)LuaDLL.luaL_checknumber(L, 4);
             int arg4 = (int)LuaDLL.luaL_checknumber(L, 5);
-            bool o = PetTexturePacker.PackTextures(arg0, arg1, arg2, arg3, arg4);
+            bool o = PetTexturePacker.PackTextures(ref arg0, arg1, arg2, arg3, arg4);
             LuaDLL.lua_pushboolean(L, o);
-            return 1;
+            ToLua.Push(L, arg0);
+            return 2;
         }
         catch (Exception e)
         {

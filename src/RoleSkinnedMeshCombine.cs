@@ -101,6 +101,7 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
             {
                 continue;
             }
+            smr.sharedMesh = Instantiate(smr.sharedMesh);
             int length = smr.sharedMesh.bindposeCount;
             BoneWeight[] boneWeights = smr.sharedMesh.boneWeights;
             for (int j = 0; j < boneWeights.Length; j++)
@@ -136,12 +137,14 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
         renderer.sharedMaterials = allMaterials.ToArray();
         renderer.enabled = true;
 
-        renderer.bones = null;
+        renderer.bones = allBones.ToArray();
 
         renderer.rootBone = null;
 
         renderer.useLightProbes = false;
 
-        renderer.localBounds = allTransforms[0].GetComponent<SkinnedMeshRenderer>().localBounds;
+        SkinnedMeshRenderer first = allTransforms[0].GetComponent<SkinnedMeshRenderer>();
+        if (first != null)
+            renderer.localBounds = first.localBounds;
     }
 }

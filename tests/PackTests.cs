@@ -24,7 +24,7 @@ public class PackTests
         var atlas = new Texture2D(64, 32, TextureFormat.Alpha8, false);
         Vector2[] sizes = { new Vector2(16, 16), new Vector2(80, 8), new Vector2(8, 8) };
 
-        Assert.True(PetTexturePacker.PackTextures(atlas, new[] { Texture(64, 0.5f), Texture(64, 0.25f), Texture(64, 1f) },
+        Assert.True(PetTexturePacker.PackTextures(ref atlas, new[] { Texture(64, 0.5f), Texture(64, 0.25f), Texture(64, 1f) },
             sizes, 64, 32));
 
         Assert.Equal(0.5f, Gray(atlas, 8, 8));
@@ -37,9 +37,26 @@ public class PackTests
     }
 
     [Fact]
+    public void TheCallerGetsANewAtlasTallerThanWideWithEachSpriteUprightInItsSize()
+    {
+        var source = new Texture2D(64, 64, TextureFormat.Alpha8, false);
+        for (int x = 0; x < 64; x++)
+            for (int y = 0; y < 64; y++)
+                source.SetPixel(x, y, new Color(x / 64f, 0, 0));
+        Texture2D atlas = null;
+
+        Assert.True(PetTexturePacker.PackTextures(ref atlas, new[] { source }, new[] { new Vector2(64, 8) }, 64, 128));
+
+        Assert.Equal(128, atlas.height);
+        Assert.Equal(10 / 64f, Gray(atlas, 10, 3));
+        Assert.Equal(0f, Gray(atlas, 10, 8));
+    }
+
+    [Fact]
     public void NoTexturesGiveFalse()
     {
-        Assert.False(PetTexturePacker.PackTextures(null, new Texture2D[0], new Vector2[0], 64, 64));
-        Assert.False(PetTexturePacker.PackTextures(null, null, new Vector2[0], 64, 64));
+        Texture2D atlas = null;
+        Assert.False(PetTexturePacker.PackTextures(ref atlas, new Texture2D[0], new Vector2[0], 64, 64));
+        Assert.False(PetTexturePacker.PackTextures(ref atlas, null, new Vector2[0], 64, 64));
     }
 }

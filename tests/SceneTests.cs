@@ -73,7 +73,9 @@ public class SceneTests : Scene
         {
             vertices = new[] { new Vector3(x, 0, 0), new Vector3(x + 1, 0, 0), new Vector3(x, 1, 0) },
             triangles = new[] { 0, 1, 2 },
+            boneWeights = new[] { new BoneWeight { weight0 = 1 }, new BoneWeight { weight0 = 1 }, new BoneWeight { weight0 = 1 } },
         };
+        smr.bones = new[] { smr.transform };
         smr.sharedMaterials = new[] { new Material { name = name } };
         smr.localBounds = new Bounds(new Vector3(x, 0, 0), Vector3.one);
         return smr.transform;
@@ -100,5 +102,22 @@ public class SceneTests : Scene
         role.ClearParts();
         Assert.Null(renderer.sharedMesh);
         Assert.Null(renderer.sharedMaterial);
+    }
+
+    [Fact]
+    public void CombiningKeepsThePartsMeshesWholeAndHandsTheirBonesToTheRole()
+    {
+        var renderer = Make<SkinnedMeshRenderer>("role");
+        var role = renderer.gameObject.AddComponent<RoleSkinnedMeshCombine>();
+        Transform[] parts = { Part("head", 0), Part("body", 2), new GameObject("cape").transform };
+        Mesh head = parts[0].GetComponent<SkinnedMeshRenderer>().sharedMesh;
+        head.subMeshCount = 2;
+
+        role.CombineParts(parts, false);
+
+        Assert.Equal(2, head.subMeshCount);
+        Assert.Equal(1f, head.boneWeights[0].weight0);
+        Assert.Equal(new[] { 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f }, System.Array.ConvertAll(renderer.sharedMesh.boneWeights, w => w.weight0));
+        Assert.Equal(new[] { parts[0], parts[1] }, renderer.bones);
     }
 }

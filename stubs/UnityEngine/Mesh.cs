@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        private readonly List<int[]> subMeshes = new List<int[]> { new int[0] };
+        private List<int[]> subMeshes = new List<int[]> { new int[0] };
         private Vector2[] m_Uv = new Vector2[0];
         private BoneWeight[] m_BoneWeights = new BoneWeight[0];
 
@@ -58,6 +58,13 @@ namespace UnityEngine
                 while (subMeshes.Count < value)
                     subMeshes.Add(new int[0]);
             }
+        }
+
+        internal override Object Clone()
+        {
+            var copy = (Mesh)base.Clone();
+            copy.subMeshes = new List<int[]>(subMeshes);
+            return copy;
         }
 
         public int[] GetTriangles(int submesh) => (int[])subMeshes[submesh].Clone();

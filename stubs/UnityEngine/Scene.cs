@@ -24,6 +24,11 @@ namespace UnityEngine
         }
 
         public override string ToString() => $"{name} ({GetType().FullName})";
+
+        // A copy of the original that shares nothing that changes in place.
+        public static T Instantiate<T>(T original) where T : Object => (T)original.Clone();
+
+        internal virtual Object Clone() => (Object)MemberwiseClone();
     }
 
     public class GameObject : Object
