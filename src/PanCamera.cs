@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class PanCamera : MonoBehaviour
 {
-    private float maxFov = 70;
-    private float minFov = 18;
+    private float maxOrthographicSize = 70;
+    private float minOrthographicSize = 18;
     public Ray ray =new Ray();
 
     private Vector3 bottomLeft;
@@ -44,23 +44,23 @@ public class PanCamera : MonoBehaviour
                     if (canMove == false)
                         break;
                     XCamera.Instance.startPosition = XCamera.Instance.Position;
-                    Vector3 normalized_g = (-cam.transform.right).normalized;
-                    normalized_g.y = 0f;
-                    Vector3 normalized_t = (-cam.transform.forward).normalized;
-                    normalized_t.y = 0f;
+                    Vector3 leftDirection = (-cam.transform.right).normalized;
+                    leftDirection.y = 0f;
+                    Vector3 backDirection = (-cam.transform.forward).normalized;
+                    backDirection.y = 0f;
                     float scale = cam.orthographicSize / Screen.width * 1.5f;
-                    float da = Mathf.Abs(Mathf.Sin(Mathf.Deg2Rad * (60f - XCamera.Instance.Pitch)));
-                    if (da == 0f)
-                        da = 0.0001f;
-                    float num16 = Input.GetTouch(0).deltaPosition.y * scale / da;
-                    float di = 0.0f;
+                    float yDivisor = Mathf.Abs(Mathf.Sin(Mathf.Deg2Rad * (60f - XCamera.Instance.Pitch)));
+                    if (yDivisor == 0f)
+                        yDivisor = 0.0001f;
+                    float leftDistance = Input.GetTouch(0).deltaPosition.y * scale / yDivisor;
+                    float xDivisor = 0.0f;
                     if (XCamera.Instance.Pitch > 89.99f)
-                        di = 0.0001f;
+                        xDivisor = 0.0001f;
                     else
-                        di = Mathf.Abs(Mathf.Sin(Mathf.Deg2Rad * XCamera.Instance.Pitch));
-                    float num17 = Input.GetTouch(0).deltaPosition.x * scale / di;
-                    XCamera.Instance.Position = XCamera.Instance.Position + normalized_g * num16 + normalized_t * num17;
-                    Debug.Log("移动相机:" + normalized_g);
+                        xDivisor = Mathf.Abs(Mathf.Sin(Mathf.Deg2Rad * XCamera.Instance.Pitch));
+                    float backDistance = Input.GetTouch(0).deltaPosition.x * scale / xDivisor;
+                    XCamera.Instance.Position = XCamera.Instance.Position + leftDirection * leftDistance + backDirection * backDistance;
+                    Debug.Log("移动相机:" + leftDirection);
                     Vector3 position = XCamera.Instance.Position;
                     if (position.x < 0f)
                     {
@@ -70,51 +70,51 @@ public class PanCamera : MonoBehaviour
                 }
                 break;
             case 2:
-                Vector3 vector = new Vector3(
+                Vector3 cameraParams = new Vector3(
                     XCamera.Instance.Pitch,
                     XCamera.Instance.Direction,
                     cam.orthographicSize);
-                Vector2 initialPoint = Input.GetTouch(0).position -
-                                       Input.GetTouch(0).deltaPosition;
-                Vector2 vector3 = Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition;
-                Vector2 vector4 = Input.GetTouch(0).position;
-                Vector2 vector5 = Input.GetTouch(1).position;
-                float num8 = (initialPoint - vector3).magnitude;
-                float num9 = (vector4 - vector5).magnitude;
-                float num10 = num9 - num8;
-                Vector3 vector6 = this.ray.direction.normalized * vector.z / Mathf.Cos(vector.x * 0.017453292f) * 2f *
+                Vector2 initialPoint0 = Input.GetTouch(0).position -
+                                        Input.GetTouch(0).deltaPosition;
+                Vector2 initialPoint1 = Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition;
+                Vector2 currentPoint0 = Input.GetTouch(0).position;
+                Vector2 currentPoint1 = Input.GetTouch(1).position;
+                float initialDistance = (initialPoint0 - initialPoint1).magnitude;
+                float currentDistance = (currentPoint0 - currentPoint1).magnitude;
+                float distanceChange = currentDistance - initialDistance;
+                Vector3 rayStep = this.ray.direction.normalized * cameraParams.z / Mathf.Cos(cameraParams.x * Mathf.Deg2Rad) * 2f *
                     Mathf.Pow(((float)Screen.resolutions[0].width / Screen.width), 0.6f);
-                if ((vector6.z > 0f && vector6.z < this.criticalPoint) ||
-                    (vector6.x > 0f && vector.x < this.criticalPoint))
+                if ((rayStep.z > 0f && rayStep.z < this.criticalPoint) ||
+                    (rayStep.x > 0f && cameraParams.x < this.criticalPoint))
                 {
                     return;
                 }
-                bool flag3;
-                if (Mathf.Abs(vector5.x - vector4.x) < 2f || vector6.z > -2f)
+                bool canPinch;
+                if (Mathf.Abs(currentPoint1.x - currentPoint0.x) < 2f || rayStep.z > -2f)
                 {
-                    flag3 = false;
+                    canPinch = false;
                 }
                 else
                 {
-                    flag3 = !this.CheckNewSlopeAngle(this.ray.direction.normalized * num9 / Screen.width * 90f);
+                    canPinch = !this.CheckNewSlopeAngle(this.ray.direction.normalized * currentDistance / Screen.width * 90f);
                 }
 
-                if (!flag3)
+                if (!canPinch)
                 {
                     return;
                 }
-                if (Mathf.Abs(Mathf.Abs(vector5.x - vector4.x) - Mathf.Abs(vector3.x - initialPoint.x)) < 2)
+                if (Mathf.Abs(Mathf.Abs(currentPoint1.x - currentPoint0.x) - Mathf.Abs(initialPoint1.x - initialPoint0.x)) < 2)
                 {
-                    ZoomCamera(-num10);
+                    ZoomCamera(-distanceChange);
                     return;
                 }
-                RotateCamera(vector5.x - vector4.x);
-                if (vector6.y < 5f)
+                RotateCamera(currentPoint1.x - currentPoint0.x);
+                if (rayStep.y < 5f)
                 {
-                    vector.x += initialPoint.y > vector3.y ? 0f - vector6.y : vector6.y;
+                    cameraParams.x += initialPoint0.y > initialPoint1.y ? -rayStep.y : rayStep.y;
                 }
 
-                XCamera.Instance.SetParams(vector.x, vector.y, vector.z);
+                XCamera.Instance.SetParams(cameraParams.x, cameraParams.y, cameraParams.z);
                 break;
         }
     }
@@ -195,10 +195,10 @@ public class PanCamera : MonoBehaviour
 
         XCamera.Instance.OrthographicSize +=
             (this.cam.orthographicSize - 15f) * num / Screen.height * this.zoomSpeed;
-        if (this.cam.orthographicSize >= maxFov)
-            this.cam.orthographicSize = maxFov;
-        if (this.cam.orthographicSize <= minFov)
-            this.cam.orthographicSize = minFov;
+        if (this.cam.orthographicSize >= maxOrthographicSize)
+            this.cam.orthographicSize = maxOrthographicSize;
+        if (this.cam.orthographicSize <= minOrthographicSize)
+            this.cam.orthographicSize = minOrthographicSize;
     }
 
     /// <summary>
@@ -216,12 +216,12 @@ public class PanCamera : MonoBehaviour
     Vector2 GetMousePos()
     {
         Vector2 result;
-        result.x = (float) (this.cam.pixelWidth / 2) +
-                   (float) (Input.mousePosition.x - (float) this.cam.pixelWidth) * this.cam.orthographicSize * 2f /
-                   2f / (float) Screen.width;
-        result.y = (float) (this.cam.pixelHeight / 2) +
-                   (float) (Input.mousePosition.y - (float) this.cam.pixelHeight) * this.cam.orthographicSize * 2f /
-                   2f / (float) Screen.height;
+        result.x = this.cam.pixelWidth / 2 +
+                   (Input.mousePosition.x - this.cam.pixelWidth) * this.cam.orthographicSize * 2f /
+                   2f / Screen.width;
+        result.y = this.cam.pixelHeight / 2 +
+                   (Input.mousePosition.y - this.cam.pixelHeight) * this.cam.orthographicSize * 2f /
+                   2f / Screen.height;
         return result;
     }
 
@@ -254,12 +254,10 @@ public class PanCamera : MonoBehaviour
 
     public void SetCameraPosition(Vector3 cameraPos)
     {
-        var dir = XCamera.Instance.MainCamera.transform.localRotation;
         var pitch = XCamera.Instance.Pitch;
         var size = XCamera.Instance.OrthographicSize;
         XCamera.Instance.startPosition = XCamera.Instance.Position;
-        var directAngle = -(float) (360.0f - dir.eulerAngles.y);
-        XCamera.Instance.Position = cameraPos + new Vector3(0f, 0.0f, 0.0f);
+        XCamera.Instance.Position = cameraPos;
         XCamera.Instance.Pitch = pitch;
         XCamera.Instance.OrthographicSize = size;
     }
