@@ -102,16 +102,10 @@ public class RoleSkinnedMeshCombine : MonoBehaviour
                 continue;
             }
             smr.sharedMesh = Instantiate(smr.sharedMesh);
-            int length = smr.sharedMesh.bindposeCount;
             BoneWeight[] boneWeights = smr.sharedMesh.boneWeights;
             for (int j = 0; j < boneWeights.Length; j++)
             {
                 boneWeights[j].weight0 = boneWeights[j].weight1 = boneWeights[j].weight2 = boneWeights[j].weight3 = 0;
-            }
-            int[] array2 = new int[length];
-            for (int k = 0; k < length; k++)
-            {
-                array2[k] = k;
             }
             smr.sharedMesh.boneWeights = boneWeights;
             smr.sharedMesh.subMeshCount = 1;

@@ -23,7 +23,6 @@ namespace UnityEngine
         private BoneWeight[] m_BoneWeights = new BoneWeight[0];
 
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int bindposeCount { get; set; }
 
         public Vector2[] uv
         {
