@@ -91,8 +91,7 @@ public partial class PetTexturePacker
 
             if (!finalRects[i].IsEqual(Rect.zero))
             {
-                RectTextureData spriterect = SpriteTextureToRect(texture); //先把所有的图集都变成1 
-                Rect srcRect = spriterect.rect;
+                RectTextureData spriteData = SpriteTextureToRect(texture); //先把所有的图集都变成1 
 
                 var leftBottomX = (int)(t2d.width * finalRects[i].xMin);
                 var leftBottomY = (int)(t2d.height * finalRects[i].yMin);
@@ -106,10 +105,10 @@ public partial class PetTexturePacker
                 for (int j = leftBottomX; j < rightTopX; j++)
 
                 {
-                    if (index > spriterect.tex.GetPixels().Length - 1)
-                        Debug.LogError(i + "orig错误纹理。。" + $"{index} {spriterect.tex.name}");
+                    if (index > spriteData.tex.GetPixels().Length - 1)
+                        Debug.LogError(i + "orig错误纹理。。" + $"{index} {spriteData.tex.name}");
                     else
-                        t2d.SetPixel(j, k, spriterect.tex.GetPixels()[index]);
+                        t2d.SetPixel(j, k, spriteData.tex.GetPixels()[index]);
 
                     index++;
                 }
@@ -122,10 +121,9 @@ public partial class PetTexturePacker
     }
 
 
-    static RectTextureData LoadTextureToByteIgnoreBlackPoint(Texture2D file, int newWidth, int newHeight,
+    static RectTextureData LoadTextureToByteIgnoreBlackPoint(Texture2D sourceTexture, int newWidth, int newHeight,
         TextureFormat formatType)
     {
-        Texture2D sourceTexture = file;
         int dropHalfHeight = 0;
         if (sourceTexture.height < newHeight)
         {
