@@ -40,14 +40,14 @@ public class PlayerAI : MonoBehaviour
 
     public GameObject GetTarget()
     {
-        var game_object = GameObject.Find("main_football");
-        if (game_object == null)
+        var ball = GameObject.Find("main_football");
+        if (ball == null)
         {
 	        return null;
         }
         else
         {
-	        football = game_object.gameObject;
+	        football = ball;
 	        return football;
         }
     }

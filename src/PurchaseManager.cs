@@ -169,7 +169,7 @@ public partial class PurchaseManager : MonoBehaviour, IStoreListener
 
     // 钻石支付流程
     // 使用渠道ID购买
-    private void BuyProductID(string productIdKey)
+    private void BuyProductID(string productId)
     {
         if (!IsInitialized())
         {
@@ -178,11 +178,10 @@ public partial class PurchaseManager : MonoBehaviour, IStoreListener
             return;
         }
 
-        var product_id = productIdKey;
-        Log.E("准备购买：" + product_id);
-        if (!string.IsNullOrEmpty(product_id))
+        Log.E("准备购买：" + productId);
+        if (!string.IsNullOrEmpty(productId))
         {
-            Product product = m_StoreController.products.WithID(product_id);
+            Product product = m_StoreController.products.WithID(productId);
 
             if (product != null && product.availableToPurchase)
             {

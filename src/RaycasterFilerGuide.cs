@@ -16,22 +16,20 @@ public class RaycasterFilerGuide : MonoBehaviour
 
     public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
     {
-        Vector2 vector2;
+        Vector2 point;
         if (Screen.width != 1920 || Screen.height != 1080)
         {
-            vector2 = new Vector2(1920 * sp.x / Screen.width, 1080 * sp.y / Screen.height);
+            point = new Vector2(1920 * sp.x / Screen.width, 1080 * sp.y / Screen.height);
         }
         else
         {
-            vector2 = sp;
+            point = sp;
         }
 
-        Ray ray = eventCamera.ScreenPointToRay(vector2);
+        Ray ray = eventCamera.ScreenPointToRay(point);
 
         int layerMask = 1 << (LayerMask.NameToLayer("Villa")) | 1 << (LayerMask.NameToLayer("Road"));
-        RaycastHit hitInfo = default(RaycastHit);
-
-        if (Physics.Raycast(ray, out hitInfo, 1000f, layerMask))
+        if (Physics.Raycast(ray, out RaycastHit hitInfo, 1000f, layerMask))
         {
             return false;
         }
